@@ -110,9 +110,8 @@ namespace AppServerBridge {
             object Result;
             try {
                 Result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramObjectCollection, ref  OwnerData);
-                // Params is reset to an empty string after every successful call, so the caller
-                // never gets back the array that was sent.
-                Params = "";
+                // Params carries back the array that the server returned.
+                Params = paramObjectCollection;
                 return Result;
             }
             catch (System.ServiceModel.FaultException ex) {
@@ -121,13 +120,13 @@ namespace AppServerBridge {
             catch (System.ServiceModel.CommunicationException) {
                 this.InicializaServer();
                 Result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramObjectCollection, ref  OwnerData);
-                Params = "";
+                Params = paramObjectCollection;
                 return Result;
             }
             catch (System.TimeoutException) {
                 this.InicializaServer();
                 Result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref paramObjectCollection, ref  OwnerData);
-                Params = "";
+                Params = paramObjectCollection;
                 return Result;
             }
             catch (System.Exception exception) {
@@ -467,26 +466,29 @@ namespace AppServerBridge {
         
         /// <summary>
         /// Order matters here: the channel is rebuilt first, then the stored login is replayed on
-        /// it. A result of 1 from ProgramLogin is treated as a failed login and thrown with the
-        /// returned error text.
+        /// it. A result of 1 from ProgramLogin, or the boxed 0 it puts in p_data_out on a lost
+        /// connection, is treated as a failed login and thrown with the returned error text.
         /// </summary>
         private void InicializaServer() {
             this.Set_Appserver(this.g_valueA, this.g_valueB);
             // If no login has happened yet, g_data_in is null and the replayed login sends a null
             // array.
-            if ((this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1)) {
+            if (((this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1) 
+                        || (this.g_data_out is int))) {
                 throw new System.Runtime.InteropServices.COMException(this.g_Txterror);
             }
         }
         
         /// <summary>
-        /// Each call creates a new channel and drops the reference to the previous one without
-        /// closing it.
+        /// Each call creates a new channel and aborts the previous one, which may be faulted.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB) {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
             ServiceWrapper<ServiceReference.IAppServerService> client = new ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB);
+            if ((this.com != null)) {
+                ((System.ServiceModel.IClientChannel)(object)(this.com)).Abort();
+            }
             this.com = client.Channel;
         }
         

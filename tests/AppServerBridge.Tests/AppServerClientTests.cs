@@ -50,7 +50,7 @@ namespace AppServerBridge.Tests {
         }
         
         [Xunit.Fact]
-        public void ApplyUpdatesThenGetRecords_ReturnsTheAppliedDataAndResetsParams() {
+        public void ApplyUpdatesThenGetRecords_ReturnsTheAppliedDataAndTheServersParams() {
             this.Login();
             Midas.IAppServer appServer = this.client;
             int errorCount;
@@ -61,10 +61,10 @@ namespace AppServerBridge.Tests {
             Xunit.Assert.Equal(0, errorCount);
             Xunit.Assert.Equal(new object[] { "Ana", 42 }, appServer.AS_GetRecords("Apply", -1, out recsOut, 0, null, ref parameters, ref ownerData));
             Xunit.Assert.Equal(2, recsOut);
-            Xunit.Assert.Equal("", parameters);
+            Xunit.Assert.Equal(new object[] { "" }, parameters);
             parameters = new object[] { "p" };
             appServer.AS_GetRecords("Apply", -1, out recsOut, 0, "SELECT", ref parameters, ref ownerData);
-            Xunit.Assert.Equal("", parameters);
+            Xunit.Assert.Equal(new object[] { "p" }, parameters);
         }
         
         [Xunit.Fact]
@@ -117,9 +117,11 @@ namespace AppServerBridge.Tests {
             this.Login();
             object dataOut;
             string error;
+            System.ServiceModel.ICommunicationObject lostChannel = ((System.ServiceModel.ICommunicationObject)(typeof(AppServerBridge.AppServerClient).GetField("com", (System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)).GetValue(this.client)));
             this.RestartServer();
             Xunit.Assert.Equal(0, this.client.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
             Xunit.Assert.Equal(new object[] { "SELECT 1" }, dataOut);
+            Xunit.Assert.Equal(System.ServiceModel.CommunicationState.Closed, lostChannel.State);
             Midas.IAppServer appServer = this.client;
             int errorCount;
             int recsOut;
@@ -128,6 +130,13 @@ namespace AppServerBridge.Tests {
             appServer.AS_ApplyUpdates("Restart", "row", 0, out errorCount, ref ownerData);
             this.RestartServer();
             Xunit.Assert.Equal("row", appServer.AS_GetRecords("Restart", -1, out recsOut, 0, null, ref parameters, ref ownerData));
+            // A server that takes the reconnect and then drops it fails the replayed login.
+            this.host.Close();
+            System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, int.Parse(this.port));
+            listener.Start();
+            listener.BeginAcceptTcpClient((result) => listener.EndAcceptTcpClient(result).Close(), null);
+            Xunit.Assert.Throws<System.Runtime.InteropServices.COMException>(() => this.client.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
+            listener.Stop();
         }
         
         [Xunit.Fact]
