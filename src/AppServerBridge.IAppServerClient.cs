@@ -9,7 +9,7 @@ namespace AppServerBridge {
     [System.Runtime.InteropServices.GuidAttribute("F5CF14A8-4F5A-4F1A-831C-CDBBB32F2907")]
     public interface IAppServerClient {
         
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string server, string port);
         
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         

@@ -31,8 +31,8 @@ namespace AppServerBridge {
         /// Arguments last passed to Set_Appserver, kept so a reconnect can rebuild the channel the
         /// same way.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_server;
+        private string g_port;
         /// <summary>
         /// Text put into COMException messages for connection failures and timeouts that are not
         /// retried.
@@ -470,7 +470,7 @@ namespace AppServerBridge {
         /// connection, is treated as a failed login and thrown with the returned error text.
         /// </summary>
         private void InicializaServer() {
-            this.Set_Appserver(this.g_valueA, this.g_valueB);
+            this.Set_Appserver(this.g_server, this.g_port);
             // If no login has happened yet, g_data_in is null and the replayed login sends a null
             // array.
             if (((this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1) 
@@ -482,10 +482,10 @@ namespace AppServerBridge {
         /// <summary>
         /// Each call creates a new channel and aborts the previous one, which may be faulted.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB) {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
-            ServiceWrapper<ServiceReference.IAppServerService> client = new ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB);
+        public void Set_Appserver(string server, string port) {
+            this.g_server = server;
+            this.g_port = port;
+            ServiceWrapper<ServiceReference.IAppServerService> client = new ServiceWrapper<ServiceReference.IAppServerService>(server, port);
             if ((this.com != null)) {
                 ((System.ServiceModel.IClientChannel)(object)(this.com)).Abort();
             }
