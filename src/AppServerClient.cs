@@ -99,8 +99,7 @@ namespace AppServerBridge {
             object[] paramObjectCollection;
             // The service expects object[]. A non-array value is wrapped in a one-element array,
             // so an empty-string Params becomes one empty-string element.
-            if (((Params is object[]) 
-                        && (Params is System.DBNull == false))) {
+            if ((Params is object[])) {
                 paramObjectCollection = ((object[])(Params));
             }
             else {
