@@ -276,12 +276,12 @@ namespace AppServerBridge {
             catch (System.ServiceModel.CommunicationException exception) {
                 // On connection loss or timeout, login does not throw. It reports 0 with the error
                 // text, and p_data_out is set to the boxed integer 0 instead of an array.
-                p_data_out = ((object)(0));
+                p_data_out = 0;
                 p_txtError = exception.Message;
                 return 0;
             }
             catch (System.TimeoutException exception) {
-                p_data_out = ((object)(0));
+                p_data_out = 0;
                 p_txtError = exception.Message;
                 return 0;
             }
@@ -383,8 +383,7 @@ namespace AppServerBridge {
         public int GenerarRMT(object pDataIN) {
             try {
                 object[] inputCollection = ((object[])(pDataIN));
-                int GenerarRMTResult = this.com.GenerarRMT(inputCollection);
-                return GenerarRMTResult;
+                return this.com.GenerarRMT(inputCollection);
             }
             catch (System.ServiceModel.FaultException ex) {
                 throw new System.Runtime.InteropServices.COMException(ex.Message);
@@ -427,10 +426,6 @@ namespace AppServerBridge {
             object[] inputCollection;
             int EjecutarSQLResult;
             object[] outputCollection;
-            object[] retryInputCollection;
-            int EjecutarSQLResult2;
-            object[] retryOutputCollection;
-            int EjecutarSQLResult3;
             try {
                 inputCollection = ((object[])(pDataIN));
                 EjecutarSQLResult = this.com.EjecutarSQL(inputCollection, out outputCollection, out pStError);
@@ -442,17 +437,17 @@ namespace AppServerBridge {
             }
             catch (System.ServiceModel.CommunicationException) {
                 this.InicializaServer();
-                retryInputCollection = ((object[])(pDataIN));
-                EjecutarSQLResult2 = this.com.EjecutarSQL(retryInputCollection, out retryOutputCollection, out pStError);
-                pDataOUT = retryOutputCollection;
-                return EjecutarSQLResult2;
+                inputCollection = ((object[])(pDataIN));
+                EjecutarSQLResult = this.com.EjecutarSQL(inputCollection, out outputCollection, out pStError);
+                pDataOUT = outputCollection;
+                return EjecutarSQLResult;
             }
             catch (System.TimeoutException) {
                 this.InicializaServer();
-                retryInputCollection = ((object[])(pDataIN));
-                EjecutarSQLResult3 = this.com.EjecutarSQL(retryInputCollection, out retryOutputCollection, out pStError);
-                pDataOUT = retryOutputCollection;
-                return EjecutarSQLResult3;
+                inputCollection = ((object[])(pDataIN));
+                EjecutarSQLResult = this.com.EjecutarSQL(inputCollection, out outputCollection, out pStError);
+                pDataOUT = outputCollection;
+                return EjecutarSQLResult;
             }
             catch (System.Exception exception) {
                 throw new System.Runtime.InteropServices.COMException((exception.GetType().FullName + ("  " + exception.Message)));
@@ -486,7 +481,7 @@ namespace AppServerBridge {
             this.g_port = port;
             ServiceWrapper<ServiceReference.IAppServerService> client = new ServiceWrapper<ServiceReference.IAppServerService>(server, port);
             if ((this.com != null)) {
-                ((System.ServiceModel.IClientChannel)(object)(this.com)).Abort();
+                ((System.ServiceModel.IClientChannel)(this.com)).Abort();
             }
             this.com = client.Channel;
         }
@@ -501,7 +496,7 @@ namespace AppServerBridge {
         public void Dispose() {
             if ((this.com != null)) {
                 // Relies on the channel proxy also implementing IClientChannel.
-                System.ServiceModel.IClientChannel channel = ((System.ServiceModel.IClientChannel)(object)(this.com));
+                System.ServiceModel.IClientChannel channel = ((System.ServiceModel.IClientChannel)(this.com));
                 if ((channel.State == System.ServiceModel.CommunicationState.Faulted)) {
                     channel.Abort();
                 }
